@@ -42,6 +42,10 @@ public class Manager : MonoBehaviour
 
     void Awake()
     {
+        if (StartScreen.screen == null)
+        {
+            StartScreen.screen = start;
+        }
     }
 
     void Start()
