@@ -41,6 +41,14 @@ public class GameTests
         }
     }
 
+    static void FramesUntil(Func<bool> done, params string[] keys)
+    {
+        for (int i = 0; i < 100 && !done(); i++)
+        {
+            Engine.Frame(keys);
+        }
+    }
+
     [Fact]
     public void RoundStartSpawnsEachTeamNumberedWithTheFirstSteeredAtItsStart()
     {
@@ -141,10 +149,7 @@ public class GameTests
         Engine.Frame("space");
         var teacher = Circle("Player1", 1);
         var student = Circle("Player2", 1);
-        for (int i = 0; i < 100 && student.gameObject.activeSelf; i++)
-        {
-            Engine.Frame("d");
-        }
+        FramesUntil(() => !student.gameObject.activeSelf, "d");
         Assert.False(student.gameObject.activeSelf);
         Assert.True(teacher.gameObject.activeSelf);
         Assert.Equal(1, teacher.bonusSize);
@@ -158,10 +163,7 @@ public class GameTests
         Engine.Frame("space");
         var teacher = Circle("Player1", 1);
         var student = Circle("Player2", 1);
-        for (int i = 0; i < 100 && Vector3.Distance(teacher.transform.position, student.transform.position) > teacher.size.x; i++)
-        {
-            Engine.Frame("d", "left");
-        }
+        FramesUntil(() => Vector3.Distance(teacher.transform.position, student.transform.position) <= teacher.size.x, "d", "left");
         Assert.Equal(teacher.size.x, student.size.x);
         Assert.True(teacher.gameObject.activeSelf);
         Assert.True(student.gameObject.activeSelf);
@@ -176,10 +178,7 @@ public class GameTests
         Frames(10, "up");
         Engine.Frame("1");
         var first = Circle("Player2", 1);
-        for (int i = 0; i < 100 && first.gameObject.activeSelf; i++)
-        {
-            Engine.Frame("d");
-        }
+        FramesUntil(() => !first.gameObject.activeSelf, "d");
         Assert.False(Circle("Player2", 2).active);
 
         Engine.Frame("3");
@@ -195,10 +194,7 @@ public class GameTests
     {
         Engine.Frame("space");
         var manager = Manager;
-        for (int i = 0; i < 100 && Manager == manager; i++)
-        {
-            Engine.Frame(key);
-        }
+        FramesUntil(() => Manager != manager, key);
         Assert.NotSame(manager, Manager);
         Assert.True(Manager.paused);
         Assert.Equal(-5, Circle("Player1", 1).transform.position.x);
