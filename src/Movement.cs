@@ -183,6 +183,7 @@ public class Movement : MonoBehaviour
                 // array needs at least four entries.
                 audio.PlayOneShot(splitList[UnityEngine.Random.Range(0, 4)], 1f);
                 newCircle.transform.position = transform.position;
+                newCircle.GetComponent<Movement>().previousFramePos = transform.position;
                 // The compound assignment halves this circle's value and gives the same half to
                 // the new one, e.g. bonus 4 becomes 2 on each.
                 newCircle.GetComponent<Movement>().bonusSize = bonusSize /= 2;

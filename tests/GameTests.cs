@@ -120,6 +120,17 @@ public class GameTests
         Assert.False(first.active);
         Assert.True(second.active);
         Assert.Contains("sound: teacherSplit", sounds.ToString());
+
+        // A circle swallowed far from the splitter comes back with half the splitter's distance.
+        var student = Circle("Player2", 1);
+        var swallowed = Circle("Player2", 2);
+        Engine.Frame("2");
+        Engine.Frame("1");
+        Frames(30, "up");
+        FramesUntil(() => !swallowed.gameObject.activeSelf, "d");
+        Engine.Frame("2");
+        Engine.Frame();
+        Assert.Equal(student.distanceTraveled, swallowed.distanceTraveled);
     }
 
     [Fact]
