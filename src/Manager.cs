@@ -84,9 +84,7 @@ public class Manager : MonoBehaviour
                 // when it is empty this frame.
                 int newActive = 1;
 
-                var choseButton = Input.inputString;
-
-                switch (choseButton)
+                switch (Input.inputString)
                 {
                     // Must stay identical to the letter mapping in Movement.ChangeActive, or a key
                     // would pick different circles in the two places.
@@ -137,9 +135,7 @@ public class Manager : MonoBehaviour
             {
                 int newActive = 1;
 
-                var choseButton = Input.inputString;
-
-                switch (choseButton)
+                switch (Input.inputString)
                 {
                     case "1":
                         newActive = 1;
@@ -263,8 +259,7 @@ public class Manager : MonoBehaviour
             // Static field survives the scene reload, so the new scene's StartScreen shows this
             // result.
             StartScreen.screen = studentsWin;
-            Scene scene = SceneManager.GetActiveScene();
-            SceneManager.LoadScene(scene.name);
+            SceneManager.LoadScene(SceneManager.GetActiveScene().name);
         }
 
         if (player2.Length == 0)
