@@ -188,7 +188,7 @@ public class Manager : MonoBehaviour
                 spawnPos = transform.position; // Default center
             }
 
-            var circle = Instantiate(player1List[i].gameObject, spawnPos, Quaternion.identity);
+            var circle = Instantiate(player1List[i], spawnPos, Quaternion.identity);
             // Prefabs beyond the start positions begin hidden at the manager's position and appear
             // later by splitting.
             if (i >= player1StartPos.Length)
@@ -223,7 +223,7 @@ public class Manager : MonoBehaviour
                 spawnPos = transform.position; // Default center
             }
 
-            var circle = Instantiate(player2List[i].gameObject, spawnPos, Quaternion.identity);
+            var circle = Instantiate(player2List[i], spawnPos, Quaternion.identity);
             if (i >= player2StartPos.Length)
             {
                 circle.SetActive(false);

@@ -65,8 +65,6 @@ namespace UnityEngine
             }
         }
 
-        public GameObject gameObject => this;
-
         public void SetActive(bool value)
         {
             activeSelf = value;
